@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SplashScreenManager : MonoBehaviour
+{
+    void Awake ()
+    {
+		AchievementManager.Init ();
+
+        UnityEngine.SceneManagement.SceneManager.LoadScene("menu");
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+using Steamworks;
+
+[DisallowMultipleComponent]
+class SteamManager : MonoBehaviour
+{
+}
