@@ -1,0 +1,7 @@
+public enum HiddenObjectState
+{
+    NONE,
+    DEACTIVATED,
+    ACTIVATED,
+    FOUND
+}

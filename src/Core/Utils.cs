@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class Utils
+{
+    public static void Shuffle<T>(this IList<T> list)
+    {
+        for (int i = list.Count - 1; i > 0; i--)
+        {
+            int j = Random.Range(0, i + 1);
+            T value = list[i];
+            list[i] = list[j];
+            list[j] = value;
+        }
+    }
+}
