@@ -52,7 +52,7 @@ namespace UnityEngine
         internal bool activeSelfValue = true, keep;
         public Transform transform { get; private set; }
 
-        public GameObject(string name, params Type[] components) : this(name, true)
+        public GameObject(string name, params Type[] components) : this(name, true, components.Contains(typeof(RectTransform)))
         {
             foreach (Type t in components) if (t != typeof(RectTransform)) AddComponent(t);
         }
@@ -92,6 +92,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+        public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
     }
 
