@@ -18,7 +18,7 @@ public static class Host
         Scenes.Register();
         Application.persistentDataPath = Path.GetFullPath(saveFolder);
         Engine.Start("splash");
-        Wait(1);
+        Frames(1);
     }
 
     public static string Run(string command)

@@ -32,6 +32,7 @@ public class AutoFade : MonoBehaviour
     {
         if (Fading) return;
         Instance.color = color;
+        Instance.StopAllCoroutines();
         Instance.StartCoroutine(Instance.Fade(levelName, fadeOutTime, fadeInTime));
     }
 
@@ -45,12 +46,12 @@ public class AutoFade : MonoBehaviour
         }
 
         SceneManager.LoadScene(levelName);
+        fading = false;
 
         while (alpha > 0)
         {
             yield return null;
             alpha = Mathf.Clamp(alpha - Time.deltaTime / fadeInTime, 0, 1);
         }
-        fading = false;
     }
 }

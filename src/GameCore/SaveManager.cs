@@ -164,7 +164,7 @@ public class SaveManager : MonoBehaviour
     protected static bool HasGUID(string[] array, string guid)
     {
         // Make sure that everything is alright
-        Instance.Init();
+        Instance.Check();
         if (array == null || array.Length == 0 || string.IsNullOrEmpty(guid))
             return false;
 
@@ -183,7 +183,7 @@ public class SaveManager : MonoBehaviour
     protected static bool SaveGUID(ref string[] array, string guid)
     {
         // Make sure that everything is alright
-        Instance.Init();
+        Instance.Check();
         if (string.IsNullOrEmpty(guid))
             return false;
 
