@@ -52,6 +52,8 @@ public class JobTests : GameTest
         Start();
         Host.Click("Jungle Scene");
         Assert.Equal("jungle", Engine.sceneName);
+        Host.Click("Close");
+        Assert.Equal("menu", Engine.sceneName);
     }
 
     [Fact]

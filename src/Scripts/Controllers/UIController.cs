@@ -198,7 +198,7 @@ public class UIController : MonoBehaviour
         if (closeButton.gameObject.activeSelf) MenuController.PlayClip(audioBackToMenuUncompleted);
         else MenuController.PlayClip(audioBackToMenuCompleted);
         Quest quest = QuestController.Instance.GetQuest(SaveManager.data.currentAnimal);
-        if (quest.completed && quest.type.achievementID != "NONE") AchievementManager.ReportAchievement(quest.type.achievementID);
+        if (quest != null && quest.completed && quest.type.achievementID != "NONE") AchievementManager.ReportAchievement(quest.type.achievementID);
         AutoFade.LoadLevel("menu", 0.3f, 0.3f, Color.black);
     }
 
