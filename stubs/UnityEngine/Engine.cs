@@ -162,14 +162,14 @@ namespace UnityEngine
             if (Input.GetMouseButtonDown(0))
             {
                 pressed = Raycast(Input.mousePosition);
-                var data = new PointerEventData { position = Input.mousePosition, pressPosition = Input.mousePosition, pressEventCamera = Camera.main };
+                var data = new PointerEventData { pressPosition = Input.mousePosition, pressEventCamera = Camera.main };
                 Handler<IPointerDownHandler>(pressed)?.OnPointerDown(data);
             }
             if (Input.GetMouseButtonUp(0) && pressed != null)
             {
                 IPointerClickHandler click = Handler<IPointerClickHandler>(Raycast(Input.mousePosition));
                 if (click != null && click == Handler<IPointerClickHandler>(pressed))
-                    click.OnPointerClick(new PointerEventData { position = Input.mousePosition, pressPosition = Input.mousePosition, pressEventCamera = Camera.main });
+                    click.OnPointerClick(new PointerEventData { pressPosition = Input.mousePosition, pressEventCamera = Camera.main });
                 pressed = null;
             }
         }
@@ -184,7 +184,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static GameObject Raycast(Vector2 screen)
+        static GameObject Raycast(Vector2 screen)
         {
             List<GameObject> active = objects.Where(g => g.activeInHierarchy).ToList();
             GameObject ui = active.LastOrDefault(g => g.transform is RectTransform r && g.components.OfType<UI.Selectable>().Any(s => s.interactable && s.enabled)

@@ -16,7 +16,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { None, A, D, S, W, Escape, LeftArrow, RightArrow, UpArrow, DownArrow, Space, Return }
+    public enum KeyCode { None, A, D, S, W, Escape, LeftArrow, RightArrow, UpArrow, DownArrow }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch { public TouchPhase phase; }
 

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
     }
 }
@@ -31,7 +30,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position;
         public Vector2 pressPosition;
         public Camera pressEventCamera;
     }
