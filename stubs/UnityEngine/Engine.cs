@@ -159,17 +159,17 @@ namespace UnityEngine
 
         static void Pointer()
         {
+            var data = new PointerEventData { pressPosition = Input.mousePosition, pressEventCamera = Camera.main };
             if (Input.GetMouseButtonDown(0))
             {
                 pressed = Raycast(Input.mousePosition);
-                var data = new PointerEventData { pressPosition = Input.mousePosition, pressEventCamera = Camera.main };
                 Handler<IPointerDownHandler>(pressed)?.OnPointerDown(data);
             }
             if (Input.GetMouseButtonUp(0) && pressed != null)
             {
                 IPointerClickHandler click = Handler<IPointerClickHandler>(Raycast(Input.mousePosition));
                 if (click != null && click == Handler<IPointerClickHandler>(pressed))
-                    click.OnPointerClick(new PointerEventData { pressPosition = Input.mousePosition, pressEventCamera = Camera.main });
+                    click.OnPointerClick(data);
                 pressed = null;
             }
         }

@@ -34,13 +34,13 @@ namespace UnityEngine
             return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
         {
-            GameObject copy = Engine.Copy(original as GameObject ?? (original as Component).gameObject, parent);
+            GameObject copy = Engine.Copy(original, parent);
             copy.transform.position = position;
             copy.transform.localRotation = rotation;
             Engine.Wake(copy);
-            return original is GameObject ? copy as T : copy.GetComponent(original.GetType()) as T;
+            return copy;
         }
     }
 
