@@ -34,10 +34,10 @@ public static class Host
             case "doubleclick": Click(arg, 2); break;
             case "drag": Drag(numbers[0], numbers[1]); break;
             case "scroll": Scroll(numbers[0], numbers[1]); break;
-            case "key": Key(arg); break;
+            case "key": Key(words.ElementAtOrDefault(1), numbers.ElementAtOrDefault(1)); break;
             case "wait": Wait(numbers[0]); break;
             case "quit": Application.Quit(); break;
-            default: return "commands: show, click NAME, doubleclick NAME, drag DX DY, scroll DX DY, key KEYCODE, wait SECONDS, quit\n";
+            default: return "commands: show, click NAME, doubleclick NAME, drag DX DY, scroll DX DY, key KEYCODE [SECONDS], wait SECONDS, quit\n";
         }
         return quit ? "bye\n" : "";
     }
@@ -88,11 +88,12 @@ public static class Host
         Wait(0.3f);
     }
 
-    public static void Key(string name)
+    public static void Key(string name, float seconds = 0)
     {
         if (Enum.TryParse(name, out KeyCode key)) Input.PressKey(key);
         else Input.PressButton(name);
-        Frames(1);
+        Frames(Math.Max(1, Mathf.FloorToInt(seconds / step + 0.5f)));
+        Input.ReleaseKey(key);
         Wait(0.3f);
     }
 
@@ -104,6 +105,7 @@ public static class Host
         foreach (GameObject g in Engine.activeObjects)
         {
             text.Append(g.name);
+            if (!(g.transform is RectTransform) && (g.GetComponent<SpriteRenderer>() || g.GetComponent<Collider2D>())) text.Append(Place(g.transform));
             foreach (Component c in g.GetComponents<Component>())
             {
                 if (c is Text t && t.text != null) text.Append(" \"" + t.text + "\"");
@@ -111,6 +113,7 @@ public static class Host
                 if (c is SpriteRenderer s) text.Append(Alpha(s.color.a));
                 if (c is CanvasGroup cg) text.Append(Alpha(cg.alpha));
                 if (c is Image i) text.Append(Alpha(i.alpha));
+                if (c is Renderer r && r.sortingOrder != 0) text.Append(" order " + r.sortingOrder);
                 if (c is Collider2D col && col.enabled) text.Append(" [clickable]");
                 if (c is Button b && b.interactable) text.Append(" [button]");
                 if (c is Animator a && a.played.Count > 0) text.Append(" animator: " + string.Join(",", a.played));
@@ -119,6 +122,14 @@ public static class Host
             text.AppendLine();
         }
         return text.ToString();
+    }
+
+    static string Place(Transform t)
+    {
+        string place = " at " + (Vector2)t.position;
+        if (t.localScale.x != 1 || t.localScale.y != 1) place += " scale " + (Vector2)t.localScale;
+        if (t.localRotation.eulerAngles.z != 0) place += " rotation " + t.localRotation.eulerAngles.z.ToString("0.#");
+        return place;
     }
 
     static string Alpha(float alpha) { return alpha < 1 ? " alpha " + alpha.ToString("0.##") : ""; }

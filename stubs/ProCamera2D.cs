@@ -9,7 +9,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
     public class CameraTarget
     {
         public Transform TargetTransform;
-        public float TargetInfluenceH, TargetInfluenceV;
     }
 
     public class ProCamera2D : MonoBehaviour
@@ -27,7 +26,7 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1, float targetInfluenceV = 1)
         {
-            var target = new CameraTarget { TargetTransform = targetTransform, TargetInfluenceH = targetInfluenceH, TargetInfluenceV = targetInfluenceV };
+            var target = new CameraTarget { TargetTransform = targetTransform };
             CameraTargets.Add(target);
             return target;
         }

@@ -5,7 +5,7 @@ using UnityEngine.Audio;
 using UnityEngine.UI;
 using Xunit;
 
-// One test a job of DESIGN.md's list, played through the host as a player would.
+// One test a job (start, menu, quests, camera, help, saves, achievements, sound, scenery, cheats, demo, FPS), played through the host as a player would.
 public class JobTests : GameTest
 {
     [Fact]
@@ -169,7 +169,11 @@ public class JobTests : GameTest
         Assert.Null(Engine.Find("Right"));
         Host.Drag(200, 0);
         Assert.Equal(-1, Camera.main.transform.position.x, 2);
+        Host.Key("D", 1.5f);
+        Assert.Equal(-1 + 1.5f * Get<UIController>("UIController").keyboardDragSpeed, Camera.main.transform.position.x, 1);
         Host.Drag(-2000, 0);
+        Assert.Equal(4.8f, Camera.main.transform.position.x, 2);
+        Host.Key("D", 1);
         Assert.Equal(4.8f, Camera.main.transform.position.x, 2);
         Host.Click("Position Center", 2);
         Assert.Equal(5.4f, Camera.main.orthographicSize, 2);
@@ -262,7 +266,8 @@ public class JobTests : GameTest
         Host.Click("Fox");
         Assert.NotNull(Engine.Find("audio - Found 1"));
         Input.PressKey(KeyCode.Escape);
-        while (Engine.sceneName != "menu") Host.Frames(1);
+        for (int i = 0; i < 300 && Engine.sceneName != "menu"; i++) Host.Frames(1);
+        Assert.Equal("menu", Engine.sceneName);
         Assert.InRange((AudioAtmosphere.GetCurrentTime() - menuTime + 1) % 1, 0, 0.05f);
         Host.Wait(1.5f);
         Assert.Null(Engine.Find("audio - Found 1"));

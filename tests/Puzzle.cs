@@ -1,16 +1,24 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
+using System.Text.RegularExpressions;
 
-// Solves the 3x3 shift puzzle on screen by clicking, one tile beside the gap at a time (breadth-first search).
+// Solves the 3x3 shift puzzle by clicking, one tile beside the gap at a time (breadth-first search), reading the
+// tiles' places from the host's show as a player would.
 public static class Puzzle
 {
     public static void Solve()
     {
-        ShiftPuzzleTile[] tiles = Object.FindObjectsOfType<ShiftPuzzleTile>();
         char[] cells = Enumerable.Repeat('8', 9).ToArray();
-        foreach (ShiftPuzzleTile tile in tiles) cells[tile.position] = (char)('0' + tile.finalPosition);
-        foreach (int cell in Moves(new string(cells))) Host.Click(tiles.First(t => t.position == cell).name);
+        foreach (var tile in Tiles()) cells[tile.Key] = tile.Value;
+        foreach (int cell in Moves(new string(cells))) Host.Click("Tile " + Tiles()[cell]);
+    }
+
+    static Dictionary<int, char> Tiles()
+    {
+        return Regex.Matches(Host.Show(), @"Tile (\d) at \(([-\d.]+), ([-\d.]+)\)").ToDictionary(
+            m => (1 - (int)Math.Round(float.Parse(m.Groups[3].Value) / 1.5f)) * 3 + (int)Math.Round(float.Parse(m.Groups[2].Value) / 1.5f) + 1,
+            m => m.Groups[1].Value[0]);
     }
 
     static List<int> Moves(string start)

@@ -93,7 +93,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
-        public T[] GetComponentsInChildren<T>() { return transform.GetComponentsInChildren<T>(); }
     }
 
     public class Component : Object
@@ -103,7 +102,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return owner; } internal set { owner = value; name = value.name; } }
         public Transform transform { get { return owner.transform; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
         public T[] GetComponentsInChildren<T>()
         {

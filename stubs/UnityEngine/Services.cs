@@ -25,12 +25,13 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static Vector2? scroll;
         public static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), heldKeys = new HashSet<KeyCode>();
         static readonly HashSet<string> buttons = new HashSet<string>();
         static bool held, down, up;
 
         public static Touch[] touches { get { return new Touch[0]; } }
-        public static void PressKey(KeyCode key) { keys.Add(key); }
+        public static void PressKey(KeyCode key) { keys.Add(key); heldKeys.Add(key); }
+        public static void ReleaseKey(KeyCode key) { heldKeys.Remove(key); }
         public static void PressButton(string name) { buttons.Add(name); }
         public static void SetMouseButton(bool pressed)
         {
@@ -40,7 +41,7 @@ namespace UnityEngine
         }
 
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+        public static bool GetKey(KeyCode key) { return heldKeys.Contains(key); }
         public static bool GetButtonDown(string name) { return buttons.Contains(name); }
         public static float GetAxis(string name) { return axes.TryGetValue(name, out float v) ? v : 0; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
@@ -58,6 +59,7 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
+            heldKeys.Clear();
             held = false;
         }
     }

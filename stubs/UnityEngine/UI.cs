@@ -44,7 +44,6 @@ namespace UnityEngine.UI
 
     public class Graphic : UIBehaviour
     {
-        public Color color = Color.white;
     }
 
     public class Text : Graphic
