@@ -92,7 +92,7 @@ public static class Host
     {
         if (Enum.TryParse(name, out KeyCode key)) Input.PressKey(key);
         else Input.PressButton(name);
-        Frames(Math.Max(1, Mathf.FloorToInt(seconds / step + 0.5f)));
+        Wait(Math.Max(seconds, step));
         Input.ReleaseKey(key);
         Wait(0.3f);
     }

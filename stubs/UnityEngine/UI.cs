@@ -42,9 +42,7 @@ namespace UnityEngine.UI
 {
     using UnityEngine.EventSystems;
 
-    public class Graphic : UIBehaviour
-    {
-    }
+    public class Graphic : UIBehaviour { }
 
     public class Text : Graphic
     {
