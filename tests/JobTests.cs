@@ -118,6 +118,7 @@ public class JobTests : GameTest
         Host.Click(hidden.name);
         Assert.True(hidden.GetComponent<Collider2D>().enabled);
         Host.Click("Fox");
+        new GameObject("Second QuestController").AddComponent<QuestController>();
         Host.Click(hidden.name);
         Assert.Equal("1/3", Get<Text>("Counter Label").text);
         Assert.Equal(HiddenObjectState.FOUND, JsonUtility.FromJson<PlayerData>(SavedJson).GetHiddenObjectFoundState(hidden.type, hidden.index));
@@ -249,7 +250,6 @@ public class JobTests : GameTest
         new GameObject("Example").AddComponent<AchievementExample>().achievementID = "MONKEY";
         Host.Frames(1);
         Assert.Equal(new[] { "FOX", "MONKEY" }, AchievementManager.GetUnlockedAchievements().Select(a => a.ID));
-        SaveManager.Save();
         Assert.Contains("\"achievements\":[\"FOX\",\"MONKEY\"]", SavedJson);
     }
 

@@ -208,12 +208,14 @@ public class SaveManager : MonoBehaviour
 
     public static bool SaveAchievement(Achievement achievement)
     {
-        return SaveGUID(ref data.achievements, achievement.ID);
+        return SaveAchievement(achievement.ID);
     }
 
     public static bool SaveAchievement(string GUID)
     {
-        return SaveGUID(ref data.achievements, GUID);
+        if (!SaveGUID(ref data.achievements, GUID)) return false;
+        Save();
+        return true;
     }
 
     public static bool HasAchievement(Achievement achievement)

@@ -41,7 +41,7 @@ public class QuestController : MonoBehaviour {
 
     void Awake()
     {
-        if (Instance != null) Destroy(gameObject);
+        if (Instance != null) { Destroy(gameObject); return; }
         Instance = this;
 
         //labels
