@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DotsAnimation : MonoBehaviour
 {
-    Transform[] leafs;
+    Transform[] dots;
 
     float[] randSpeed;
 
@@ -39,7 +39,7 @@ public class DotsAnimation : MonoBehaviour
     {
         initialized = true;
 
-        leafs = new Transform[transform.childCount];
+        dots = new Transform[transform.childCount];
 
         randSpeed = new float[transform.childCount];
 
@@ -51,7 +51,7 @@ public class DotsAnimation : MonoBehaviour
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            leafs[i] = transform.GetChild(i);
+            dots[i] = transform.GetChild(i);
 
             randSpeed[i] = Random.Range(minSpeed, maxSpeed);
 
@@ -62,7 +62,7 @@ public class DotsAnimation : MonoBehaviour
             startDuration[i] = Random.Range(minDuration, maxDuration);
 
             if (!activated)
-                leafs[i].localScale = Vector3.zero;
+                dots[i].localScale = Vector3.zero;
         }
     }
 
@@ -73,7 +73,7 @@ public class DotsAnimation : MonoBehaviour
 
         for (int i = 0; i < transform.childCount; i++)
         {
-            leafs[i].scaleTo(startDuration[i], randSize[i]);
+            dots[i].scaleTo(startDuration[i], randSize[i]);
         }
     }
 
@@ -90,7 +90,7 @@ public class DotsAnimation : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
 
-            leafs[i].localScale = Vector3.one * (randSize[i] + (Mathf.Sin(Time.time * randSpeed[i]) * 0.1f) * randSize[i]);
+            dots[i].localScale = Vector3.one * (randSize[i] + (Mathf.Sin(Time.time * randSpeed[i]) * 0.1f) * randSize[i]);
         }
     }
 }

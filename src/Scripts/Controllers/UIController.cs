@@ -342,10 +342,10 @@ public class UIController : MonoBehaviour
             initialPosition.z = 10;
             initialPosition = ProCamera2D.ProCamera2D.Instance.GameCamera.ScreenToWorldPoint(initialPosition);
 
-            Vector3 fuzzingAround = initialPosition;
-            fuzzingAround.x = Mathf.Clamp(fuzzingAround.x, minX, maxX);
-            fuzzingAround.y = Mathf.Clamp(fuzzingAround.y, minY, maxY);
-            ProCamera2D.ProCamera2D.Instance.MoveCameraInstantlyToPosition(fuzzingAround);
+            Vector3 clampedPosition = initialPosition;
+            clampedPosition.x = Mathf.Clamp(clampedPosition.x, minX, maxX);
+            clampedPosition.y = Mathf.Clamp(clampedPosition.y, minY, maxY);
+            ProCamera2D.ProCamera2D.Instance.MoveCameraInstantlyToPosition(clampedPosition);
         }
         else
         {
@@ -387,10 +387,10 @@ public class UIController : MonoBehaviour
             mousePosition.z = 10;
             mousePosition = ProCamera2D.ProCamera2D.Instance.GameCamera.ScreenToWorldPoint(mousePosition);
 
-            Vector2 fuzzingAround = (Vector2)(ProCamera2D.ProCamera2D.Instance.transform.position + (initialPosition - mousePosition));
-            fuzzingAround.x = Mathf.Clamp(fuzzingAround.x, minX, maxX);
-            fuzzingAround.y = Mathf.Clamp(fuzzingAround.y, minY, maxY);
-            ProCamera2D.ProCamera2D.Instance.MoveCameraInstantlyToPosition(fuzzingAround);
+            Vector2 clampedPosition = (Vector2)(ProCamera2D.ProCamera2D.Instance.transform.position + (initialPosition - mousePosition));
+            clampedPosition.x = Mathf.Clamp(clampedPosition.x, minX, maxX);
+            clampedPosition.y = Mathf.Clamp(clampedPosition.y, minY, maxY);
+            ProCamera2D.ProCamera2D.Instance.MoveCameraInstantlyToPosition(clampedPosition);
         }
         else if (Input.GetMouseButtonUp(0) && dragging)
             dragging = false;
