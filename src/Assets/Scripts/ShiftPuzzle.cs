@@ -128,7 +128,7 @@ public class ShiftPuzzle : MonoBehaviour, IPointerDownHandler
 
             usedPositions.Add ( tiles [i].finalPosition );
 
-            tiles [i].transform.localPosition = new Vector3 ( topLeft.x + ( tileSpacing * Mathf.Repeat ((float) i, (float) columns ) ), topLeft.y - ( tileSpacing * Mathf.Floor ((float) i / columns ) ) , 0 );
+            tiles [i].transform.localPosition = new Vector3 ( topLeft.x + ( tileSpacing * Mathf.Repeat ( i, columns ) ), topLeft.y - ( tileSpacing * Mathf.Floor ((float) i / columns ) ) , 0 );
             tiles [i].position = tiles [i].newPosition = i;
         }
 
@@ -156,8 +156,8 @@ public class ShiftPuzzle : MonoBehaviour, IPointerDownHandler
 
         for ( int i = 0; i < columns * rows; i++ )
         {
-            if ( pos.x > topLeft.x + ( tileSpacing * Mathf.Repeat ((float) i, (float) columns ) ) - tileSpacing * .5f &&
-                pos.x < topLeft.x + ( tileSpacing * Mathf.Repeat ((float)i, (float)columns) ) + tileSpacing * .5f &&
+            if ( pos.x > topLeft.x + ( tileSpacing * Mathf.Repeat ( i, columns ) ) - tileSpacing * .5f &&
+                pos.x < topLeft.x + ( tileSpacing * Mathf.Repeat ( i, columns ) ) + tileSpacing * .5f &&
                 pos.y < topLeft.y - ( tileSpacing * Mathf.Floor ((float)i / columns ) ) + tileSpacing * .5f &&
                 pos.y > topLeft.y - ( tileSpacing * Mathf.Floor ((float)i / columns) ) - tileSpacing * .5f)
             {

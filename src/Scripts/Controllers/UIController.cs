@@ -387,7 +387,7 @@ public class UIController : MonoBehaviour
             mousePosition.z = 10;
             mousePosition = ProCamera2D.ProCamera2D.Instance.GameCamera.ScreenToWorldPoint(mousePosition);
 
-            Vector2 clampedPosition = (Vector2)(ProCamera2D.ProCamera2D.Instance.transform.position + (initialPosition - mousePosition));
+            Vector2 clampedPosition = ProCamera2D.ProCamera2D.Instance.transform.position + (initialPosition - mousePosition);
             clampedPosition.x = Mathf.Clamp(clampedPosition.x, minX, maxX);
             clampedPosition.y = Mathf.Clamp(clampedPosition.y, minY, maxY);
             ProCamera2D.ProCamera2D.Instance.MoveCameraInstantlyToPosition(clampedPosition);

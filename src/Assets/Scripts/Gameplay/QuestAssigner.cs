@@ -16,7 +16,7 @@ public class QuestAssigner : QuestAnimation, IPointerClickHandler {
         {
             if(_questionMark == null)
             {
-                _questionMark = Instantiate(GameController.Instance.gameData.questionMarkPrefab, questionMarkPosition.position, Quaternion.identity, transform) as GameObject;
+                _questionMark = Instantiate(GameController.Instance.gameData.questionMarkPrefab, questionMarkPosition.position, Quaternion.identity, transform);
             }
             return _questionMark;
         }
